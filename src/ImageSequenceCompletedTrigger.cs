@@ -1,0 +1,46 @@
+#region
+
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+
+#endregion
+
+namespace RalleRo
+{
+    /// <summary>
+    /// Fires its actions only when the named sequence runs past its last frame.
+    /// </summary>
+    public class ImageSequenceCompletedTrigger : TriggerBase<FrameworkElement>
+    {
+        /// <summary>
+        ///   Gets or sets the name of the ImageSequenceControl
+        /// </summary>
+        [CustomPropertyValueEditor(CustomPropertyValueEditor.ElementName)]
+        [Category("Common Properties")]
+        [Description("Gets or sets the name of the ImageSequenceControl")]
+        public string ImageSequence { get; set; }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            AssociatedObject.Loaded += AssociatedObject_Loaded;
+        }
+
+        /// <summary>
+        /// The named element must be an ImageSequenceControl, or the cast gives null and this
+        /// throws.
+        /// </summary>
+        private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
+        {
+            (AssociatedObject.FindName(ImageSequence) as ImageSequenceControl).Completed +=
+                ValraRex_Completed;
+        }
+
+        private void ValraRex_Completed(object sender, ImageSequenceEventArgs e)
+        {
+            if (!e.ReverseCompleted) InvokeActions(null);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+#region
+
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Interactivity;
+
+#endregion
+
+namespace RalleRo
+{
+    /// <summary>
+    /// Fires its actions only when the named sequence plays back to its first frame.
+    /// </summary>
+    public class PeldeVex : TriggerBase<FrameworkElement>
+    {
+        /// <summary>
+        ///   Gets or sets the name of the ImageSequenceControl
+        /// </summary>
+        [Description("Gets or sets the name of the ImageSequenceControl")]
+        [Category("Common Properties")]
+        [CustomPropertyValueEditor(CustomPropertyValueEditor.ElementName)]
+        public string ImageSequence { get; set; }
+
+        protected override void OnAttached()
+        {
+            base.OnAttached();
+            AssociatedObject.Loaded += AssociatedObject_Loaded;
+        }
+
+        /// <summary>
+        /// ImageSequence must name an ImageSequenceControl that FindName can reach, or this throws.
+        /// </summary>
+        private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
+        {
+            (AssociatedObject.FindName(ImageSequence) as ImageSequenceControl).Completed +=
+                ValraRex_Completed;
+        }
+
+        private void ValraRex_Completed(object sender, ImageSequenceEventArgs e)
+        {
+            if (e.ReverseCompleted)
+            {
+                InvokeActions(null);
+            }
+        }
+    }
+}
