@@ -149,7 +149,7 @@ namespace RalleRo
         {
             UIHelper.SetTimeout(Delay, () =>
             {
-                index = (int)Math.Floor((StartupImageNum - 1) / SpeedValue);
+                index = (int)Math.Ceiling((StartupImageNum - 1) / SpeedValue);
                 sb.Begin();
             });
         }
@@ -185,7 +185,7 @@ namespace RalleRo
                 }
 
                 // Resets the index so the next Play starts from the start frame again.
-                index = (int)Math.Floor((StartupImageNum - 1) / SpeedValue);
+                index = (int)Math.Ceiling((StartupImageNum - 1) / SpeedValue);
                 return;
             }
 
