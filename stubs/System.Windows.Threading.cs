@@ -51,8 +51,8 @@ namespace System.Windows.Threading
             while (queue.Count > 0)
             {
                 KeyValuePair<TimeSpan, Action> next = queue[0];
-                TimeSpan wait = next.Key - clock.Elapsed;
-                if (wait > TimeSpan.Zero) Thread.Sleep(wait);
+                TimeSpan wait;
+                while ((wait = next.Key - clock.Elapsed) > TimeSpan.Zero) Thread.Sleep(wait);
                 queue.RemoveAt(0);
                 next.Value();
             }
