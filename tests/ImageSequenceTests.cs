@@ -70,14 +70,14 @@ namespace RalleRo.Tests
 
             var film = (Canvas) ((Canvas) intro.Content).Children[0];
             var frames = new List<double>();
-            var passTimes = new List<TimeSpan>();
+            TimeSpan first = TimeSpan.Zero;
             ((Storyboard) intro.Resources["sb"]).Completed += (sender, e) =>
                                                                   {
-                                                                      passTimes.Add(clock.Elapsed);
+                                                                      if (frames.Count == 0) first = clock.Elapsed;
                                                                       frames.Add((double) film.GetValue(Canvas.TopProperty) / -3);
                                                                   };
             PluginHost.Run();
-            firstPass = passTimes[0];
+            firstPass = first;
             return frames;
         }
 
