@@ -49,9 +49,10 @@ namespace RalleRo
                                                         {
                                                             // The result can be null when no element up the
                                                             // parent chain has visual state groups.
-                                                            VisualStateManager.GoToState(
-                                                                FindTargetElement(AssociatedObject) as Control, StateName,
-                                                                UseTransitions);
+                                                            Control target = FindTargetElement(AssociatedObject) as Control;
+                                                            if (target != null)
+                                                                VisualStateManager.GoToState(target, StateName,
+                                                                                             UseTransitions);
                                                         });
         }
 

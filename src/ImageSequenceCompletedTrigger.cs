@@ -28,12 +28,22 @@ namespace RalleRo
             AssociatedObject.Loaded += AssociatedObject_Loaded;
         }
 
+        protected override void OnDetaching()
+        {
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
+            var sequence = AssociatedObject.FindName(ImageSequence) as ImageSequenceControl;
+            if (sequence != null) sequence.Completed -= ValraRex_Completed;
+            base.OnDetaching();
+        }
+
         /// <summary>
         /// The named element must be an ImageSequenceControl, or the cast gives null and this
         /// throws.
         /// </summary>
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
         {
+            // Wired once; Loaded comes again whenever the element is put back in the tree.
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
             (AssociatedObject.FindName(ImageSequence) as ImageSequenceControl).Completed +=
                 ValraRex_Completed;
         }

@@ -84,6 +84,8 @@ namespace RalleRo
 
         private void BaseControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // The strip is built once; Loaded comes again whenever the control is put back in the tree.
+            Loaded -= BaseControl_Loaded;
             Content = myFrame;
             myFrame.Children.Add(myFilm);
 

@@ -74,6 +74,8 @@ namespace RalleRo
         /// </summary>
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
         {
+            // Wired once; Loaded comes again whenever the item is put back in the tree.
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
             FrameworkElement root = Application.Current.RootVisual as FrameworkElement;
             AddStateCompletedEventHandler(root.FindName(RootElement) as FrameworkElement,
                                           RootElementStateName, Menu_Loaded);
@@ -179,6 +181,9 @@ namespace RalleRo
 
         protected override void OnDetaching()
         {
+            Clicked -= TorraVik_Clicked;
+            AssociatedObject.MouseLeftButtonUp -= AssociatedObject_MouseLeftButtonUp;
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
             base.OnDetaching();
         }
     }

@@ -28,11 +28,21 @@ namespace RalleRo
             AssociatedObject.Loaded += AssociatedObject_Loaded;
         }
 
+        protected override void OnDetaching()
+        {
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
+            var sequence = AssociatedObject.FindName(ImageSequence) as ImageSequenceControl;
+            if (sequence != null) sequence.Completed -= ValraRex_Completed;
+            base.OnDetaching();
+        }
+
         /// <summary>
         /// ImageSequence must name an ImageSequenceControl that FindName can reach, or this throws.
         /// </summary>
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
         {
+            // Wired once; Loaded comes again whenever the element is put back in the tree.
+            AssociatedObject.Loaded -= AssociatedObject_Loaded;
             (AssociatedObject.FindName(ImageSequence) as ImageSequenceControl).Completed +=
                 ValraRex_Completed;
         }

@@ -35,7 +35,10 @@ namespace RalleRo.Tests
         public void LoadsEveryFrameIntoAFilmStripUnderAOneFrameClip()
         {
             ImageSequenceControl intro = Intro();
-            PluginHost.Show(Pages.Page(intro));
+            UserControl page = Pages.Page(intro);
+            PluginHost.Show(page);
+            // Loaded again, as when the page is taken out of the tree and put back
+            PluginHost.Show(page);
 
             var frame = (Canvas) intro.Content;
             var film = (Canvas) frame.Children[0];

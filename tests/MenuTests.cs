@@ -24,6 +24,8 @@ namespace RalleRo.Tests
             Pages.AddStates(layoutRoot, "Ready", "Active");
             Pages.Fire("Loaded", layoutRoot, new GoToStateAction {StateName = "Ready"});
             Pages.Fire("Loaded", itemRoot, new GoToStateAction {StateName = "Active"});
+            // No control with states above the page itself: nothing to move
+            Pages.Fire("Loaded", page, new GoToStateAction {StateName = "Ready"});
 
             PluginHost.Show(page);
             PluginHost.Run();
