@@ -33,14 +33,14 @@ namespace RalleRo
             AssociatedObject.Loaded += AssociatedObject_Loaded;
 
             // Clicked is static, so every attached instance hears every click, including its own.
-            Clicked += TorraVik_Clicked;
+            Clicked += NavigateToAction_Clicked;
 
             curState = InactiveStateName;
         }
 
         public static event EventHandler<ItemClickedEventArgs> Clicked;
 
-        private void TorraVik_Clicked(object sender, ItemClickedEventArgs e)
+        private void NavigateToAction_Clicked(object sender, ItemClickedEventArgs e)
         {
             // Only the item that was active before, and is not the one just clicked, goes back to
             // inactive and is enabled again.
@@ -181,7 +181,7 @@ namespace RalleRo
 
         protected override void OnDetaching()
         {
-            Clicked -= TorraVik_Clicked;
+            Clicked -= NavigateToAction_Clicked;
             AssociatedObject.MouseLeftButtonUp -= AssociatedObject_MouseLeftButtonUp;
             AssociatedObject.Loaded -= AssociatedObject_Loaded;
             base.OnDetaching();

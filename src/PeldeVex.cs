@@ -32,7 +32,7 @@ namespace RalleRo
         {
             AssociatedObject.Loaded -= AssociatedObject_Loaded;
             var sequence = AssociatedObject.FindName(ImageSequence) as ImageSequenceControl;
-            if (sequence != null) sequence.Completed -= ValraRex_Completed;
+            if (sequence != null) sequence.Completed -= ImageSequence_Completed;
             base.OnDetaching();
         }
 
@@ -44,10 +44,10 @@ namespace RalleRo
             // Wired once; Loaded comes again whenever the element is put back in the tree.
             AssociatedObject.Loaded -= AssociatedObject_Loaded;
             (AssociatedObject.FindName(ImageSequence) as ImageSequenceControl).Completed +=
-                ValraRex_Completed;
+                ImageSequence_Completed;
         }
 
-        private void ValraRex_Completed(object sender, ImageSequenceEventArgs e)
+        private void ImageSequence_Completed(object sender, ImageSequenceEventArgs e)
         {
             if (e.ReverseCompleted)
             {
