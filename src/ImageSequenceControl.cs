@@ -101,11 +101,11 @@ namespace RalleRo
             // first digit run with a non-zero digit in the path is taken as the frame number.
             ffs = ((BitmapImage)firstFrameSource).UriSource.ToString();
 
-            string firstNum = System.Text.RegularExpressions.Regex.Match(ffs, "0*[1-9][0-9]*").Value;
-            firstImageNum = Convert.ToInt16(System.Text.RegularExpressions.Regex.Match(ffs, "0*[1-9][0-9]*").Value);
+            string firstNum = Regex.Match(ffs, "0*[1-9][0-9]*").Value;
+            firstImageNum = Convert.ToInt16(firstNum);
 
             lfs = ((BitmapImage)lastFrameSource).UriSource.ToString();
-            string lastNum = System.Text.RegularExpressions.Regex.Match(lfs, "0*[1-9][0-9]*").Value;
+            string lastNum = Regex.Match(lfs, "0*[1-9][0-9]*").Value;
             // Example: frames "img005" to "img012" give 12 - 5 + 1 = 8 images. Convert.ToInt16
             // throws above 32767 or when no match is found.
             numberOfImages = Convert.ToInt16(lastNum) - firstImageNum + 1;
@@ -120,20 +120,19 @@ namespace RalleRo
 
             // Every frame is assumed to have the first frame's pixel size. This is read before the
             // loop that places the frames.
-            imageHeight = ((BitmapSource)(BitmapImage)firstFrameSource).PixelHeight;
-            imageWidth = ((BitmapSource)(BitmapImage)firstFrameSource).PixelWidth;
+            imageHeight = ((BitmapImage)firstFrameSource).PixelHeight;
+            imageWidth = ((BitmapImage)firstFrameSource).PixelWidth;
 
             for (int i = firstImageNum + 1; i <= Convert.ToInt16(lastNum); i++)
             {
                 // Replaces the first frame's number in the path with i. The new paths are loaded
                 // as relative URIs.
-                string fs =
-                    ffs.Replace(new Regex("0*[1-9][0-9]*").Match(ffs).Value, i.ToString(formatter));
+                string fs = ffs.Replace(firstNum, i.ToString(formatter));
                 Image image2 = new Image();
                 image2.Source = new BitmapImage(new Uri(fs, UriKind.Relative));
                 // Each frame sits one frame height below the one before it, so frame k is at top =
                 // k * imageHeight.
-                image2.SetValue(Canvas.TopProperty, (double)(offsetTop = offsetTop + 1) * imageHeight);
+                image2.SetValue(Canvas.TopProperty, ++offsetTop * imageHeight);
                 myFilm.Children.Add(image2);
             }
 
