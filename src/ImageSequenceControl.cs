@@ -66,7 +66,7 @@ namespace RalleRo
 
         private double speedValue = 0.6;
         private int index = 0;
-        private double lag = 0;
+        private double currentFrame = 0;
 
         private ImageSource firstFrameSource;
         private ImageSource lastFrameSource;
@@ -79,13 +79,13 @@ namespace RalleRo
 
         public ImageSequenceControl()
         {
-            Loaded += BaseControl_Loaded;
+            Loaded += ImageSequenceControl_Loaded;
         }
 
-        private void BaseControl_Loaded(object sender, RoutedEventArgs e)
+        private void ImageSequenceControl_Loaded(object sender, RoutedEventArgs e)
         {
             // The strip is built once; Loaded comes again whenever the control is put back in the tree.
-            Loaded -= BaseControl_Loaded;
+            Loaded -= ImageSequenceControl_Loaded;
             Content = myFrame;
             myFrame.Children.Add(myFilm);
 
@@ -128,12 +128,12 @@ namespace RalleRo
                 // Replaces the first frame's number in the path with i. The new paths are loaded
                 // as relative URIs.
                 string fs = ffs.Replace(firstNum, i.ToString(formatter));
-                Image image2 = new Image();
-                image2.Source = new BitmapImage(new Uri(fs, UriKind.Relative));
+                Image frameImage = new Image();
+                frameImage.Source = new BitmapImage(new Uri(fs, UriKind.Relative));
                 // Each frame sits one frame height below the one before it, so frame k is at top =
                 // k * imageHeight.
-                image2.SetValue(Canvas.TopProperty, ++offsetTop * imageHeight);
-                myFilm.Children.Add(image2);
+                frameImage.SetValue(Canvas.TopProperty, ++offsetTop * imageHeight);
+                myFilm.Children.Add(frameImage);
             }
 
             RectangleGeometry r = new RectangleGeometry();
@@ -163,10 +163,10 @@ namespace RalleRo
         {
             // Example: with SpeedValue 0.6, indexes 0, 1, 2, 3 give frames 0, 0, 1, 1, so the
             // strip moves less often than the storyboard ticks.
-            lag = Math.Floor(index * SpeedValue);
-            if (lag < numberOfImages && index >= 0)
+            currentFrame = Math.Floor(index * SpeedValue);
+            if (currentFrame < numberOfImages && index >= 0)
             {
-                myFilm.SetValue(Canvas.TopProperty, lag * -imageHeight);
+                myFilm.SetValue(Canvas.TopProperty, currentFrame * -imageHeight);
                 sb.Begin();
             }
             else
@@ -174,7 +174,7 @@ namespace RalleRo
                 sb.Stop();
                 // Running past the last frame reports a forward finish (false). Reaching index 0
                 // or less reports a reverse finish (true). Both can fire for one stop.
-                if (lag >= numberOfImages)
+                if (currentFrame >= numberOfImages)
                 {
                     if (Completed != null)
                         Completed(this, new ImageSequenceEventArgs(false));
